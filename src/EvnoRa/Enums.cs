@@ -1,0 +1,18 @@
+namespace EvnoRa
+{
+    public class Enums
+    {
+        public Enums()
+        {
+        }
+
+        /// <summary>
+        /// Nested type, so callers write Enums.AdType.
+        /// </summary>
+        public enum AdType
+        {
+            Preroll,
+            Midroll
+        }
+    }
+}

@@ -1,0 +1,233 @@
+using UnityEngine;
+using System.Collections.Generic;
+using AudienceNetwork.Utility;
+
+public class PMFANBinding
+{
+    public static void CacheVideo(string placement)
+    {
+        _FANCacheVideo(placement);
+    }
+
+    public static bool IsVideoReady(string placement)
+    {
+        return _FANIsVideoReady(placement);
+    }
+
+    public static void ShowVideo(string placement)
+    {
+        _FANShowVideo(placement);
+    }
+
+    private static Dictionary<string,RewardedVideoAdStucture> AllRewardedVideoAds = new Dictionary<string, RewardedVideoAdStucture>();
+    private class RewardedVideoAdStucture
+    {
+        public RewardedVideoAdStucture(AndroidJavaObject bridgedInterstitialAdParam, bool isVideoCachingParam = false)
+        {
+            this.bridgedInterstitialAd = bridgedInterstitialAdParam;
+            this.isVideoCaching = isVideoCachingParam;
+            this.isLoaded = false;
+        }
+        public AndroidJavaObject bridgedInterstitialAd;
+        public bool isLoaded;
+        public bool isVideoCaching;
+    }
+
+    internal class RewardedVideoAdBridgeListenerProxy : AndroidJavaProxy
+    {
+        public RewardedVideoAdBridgeListenerProxy(string placement, AndroidJavaObject bridgedRewardedVideoAd)
+            : base("com.facebook.ads.S2SRewardedVideoAdListener")
+        {
+            this.placement = placement;
+            this.bridgedRewardedVideoAd = bridgedRewardedVideoAd;
+        }
+
+        private void onError(AndroidJavaObject ad, AndroidJavaObject error)
+        {
+            string errorMessage = error.Call<string>("getErrorMessage");
+            Debug.Log("FAN error: " + errorMessage + " placement: " + placement);
+            if(AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+            GameObject.Find("FANProvider").SendMessage("VideoDidFail", placement);
+        }
+
+        private void onAdLoaded(AndroidJavaObject ad)
+        {
+
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onAdLoaded placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+
+            if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+            GameObject.Find("FANProvider").SendMessage("VideoDidLoad", placement);
+        }
+
+        private void onAdClicked(AndroidJavaObject ad)
+        {
+
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onAdClicked placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+            GameObject.Find("FANProvider").SendMessage("VideoDidClick", placement);
+        }
+
+        private void onRewardedVideoCompleted()
+        {
+
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onRewardedVideoCompleted placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+
+            if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+
+            GameObject.Find("FANProvider").SendMessage("VideoDidComplete", placement);
+        }
+
+        private void onRewardedVideoClosed()
+        {
+
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onRewardedVideoClosed placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+
+            if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+
+            GameObject.Find("FANProvider").SendMessage("VideoDidClose", placement);
+        }
+
+        private void onLoggingImpression(AndroidJavaObject ad)
+        {
+
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onLoggingImpression placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+            GameObject.Find("FANProvider").SendMessage("VideoWillLogImpression", placement);
+        }
+
+        // NEW CALLBACK FOR SERVER TO SERVER REWARD
+        private void onRewardServerFailed()
+        {
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onRewardServerFailed placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+            if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+        }
+
+        // NEW CALLBACK FOR SERVER TO SERVER REWARD
+        private void onRewardServerSuccess()
+        {
+            #if UNITY_EDITOR || UNITY_ANDROID
+            if (GARRILIA.Utils.BribeRio.DEBUG)
+            {
+                GARRILIA.Utils.BribeRio.Info("FAN onRewardServerSuccess placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+            }
+            #endif
+            if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null)
+            {
+                AllRewardedVideoAds[placement].isVideoCaching = false;
+            }
+        }
+
+        string placement;
+        AndroidJavaObject bridgedRewardedVideoAd;
+    }
+
+    static void _FANCacheVideo(string placement)
+    {
+        #if UNITY_EDITOR || UNITY_ANDROID
+        if (GARRILIA.Utils.BribeRio.DEBUG)
+        {
+            GARRILIA.Utils.BribeRio.Info("FAN Binding cache " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+        }
+        #endif
+        
+        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].isVideoCaching)
+        { 
+            return; 
+        }
+
+        AdUtility.prepare();
+
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            
+        unityActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
+            AndroidJavaObject javaBridgedRewardedVideoAd = new AndroidJavaObject("com.facebook.ads.RewardedVideoAd", new object[] { unityActivity, placement });
+            RewardedVideoAdBridgeListenerProxy bridgedRewardedVideoAd = new RewardedVideoAdBridgeListenerProxy(placement, javaBridgedRewardedVideoAd);
+            javaBridgedRewardedVideoAd.Call("setAdListener", new object[] { bridgedRewardedVideoAd });
+            javaBridgedRewardedVideoAd.Call("loadAd");
+            
+            RewardedVideoAdStucture structure = new RewardedVideoAdStucture(javaBridgedRewardedVideoAd,true);
+            
+            if (AllRewardedVideoAds.ContainsKey(placement))
+            {
+                AllRewardedVideoAds.Remove(placement);
+            }
+            AllRewardedVideoAds.Add(placement, structure);
+        }));
+    }
+
+    static bool _FANIsVideoReady(string placement)
+    {
+        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].isVideoCaching == false && AllRewardedVideoAds[placement].bridgedInterstitialAd != null)
+        {
+            return AllRewardedVideoAds[placement].bridgedInterstitialAd.Call<bool>("isAdLoaded");
+        }
+
+        return false;
+    }
+
+    static void _FANShowVideo(string placement)
+    {
+        #if UNITY_EDITOR || UNITY_ANDROID
+        if (GARRILIA.Utils.BribeRio.DEBUG)
+        {
+            GARRILIA.Utils.BribeRio.Info("FAN Binding show " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
+        }
+        #endif
+        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].bridgedInterstitialAd != null)
+        {
+            AdUtility.prepare();
+
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
+
+            unityActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
+                AllRewardedVideoAds[placement].bridgedInterstitialAd.Call<bool>("show");
+            }));
+        }
+
+    }
+}
