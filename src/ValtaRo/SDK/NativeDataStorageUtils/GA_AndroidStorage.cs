@@ -85,9 +85,9 @@ else if (AndroidNativeDataStorageData.OnlineDictionary.Count == 0)
         {
             try
             {
-                DateTime x;
-                // If the value doesn't parse, x stays DateTime.MinValue, so the device copy wins.
-                DateTime.TryParse(AndroidNativeDataStorageData.OnlineDictionary[AndroidNativeDataStorage.LastTimeSaveKey].ToString(), out x);
+                // The cloud's save time is stored as ticks, as PrefsLoad reads the device's. A
+                // missing key or a non-long value throws into the catch below.
+                DateTime x = new DateTime((long) AndroidNativeDataStorageData.OnlineDictionary[AndroidNativeDataStorage.LastTimeSaveKey]);
                 GARRILIA.Utils.BBLogger.Info("Cloud "+x + " Device "+ AndroidNativeDataStorageData.lastSave);
                 // Ties go to the device copy.
                 if (AndroidNativeDataStorageData.lastSave.CompareTo(x) >= 0)

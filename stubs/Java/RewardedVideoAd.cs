@@ -1,0 +1,72 @@
+// Stand-in for the Java side of Audience Network's rewarded video. It plays nothing: a load
+// succeeds for any placement id but an empty one, and a show plays the ad through at once. The
+// listener hears of each on a later frame.
+using UnityEngine;
+
+namespace com.facebook.ads
+{
+    public class AdError
+    {
+        private readonly string message;
+
+        public AdError(string message)
+        {
+            this.message = message;
+        }
+
+        public string getErrorMessage()
+        {
+            return message;
+        }
+    }
+
+    public class RewardedVideoAd
+    {
+        private readonly string placementId;
+        private AndroidJavaProxy listener;
+        private bool loaded;
+
+        public RewardedVideoAd(android.app.Activity activity, string placementId)
+        {
+            this.placementId = placementId;
+        }
+
+        public void setAdListener(AndroidJavaProxy listener)
+        {
+            this.listener = listener;
+        }
+
+        public void loadAd()
+        {
+            MainLoop.Post(() =>
+            {
+                if (string.IsNullOrEmpty(placementId))
+                {
+                    listener.Invoke("onError", this, new AdError("Invalid placement id"));
+                    return;
+                }
+                loaded = true;
+                listener.Invoke("onAdLoaded", this);
+            });
+        }
+
+        public bool isAdLoaded()
+        {
+            return loaded;
+        }
+
+        public bool show()
+        {
+            if (!loaded)
+                return false;
+            loaded = false;
+            MainLoop.Post(() =>
+            {
+                listener.Invoke("onLoggingImpression", this);
+                listener.Invoke("onRewardedVideoCompleted");
+                listener.Invoke("onRewardedVideoClosed");
+            });
+            return true;
+        }
+    }
+}
