@@ -70,16 +70,7 @@ namespace UnityEngine
             foreach (MethodInfo method in javaClass.GetMethods(Members))
             {
                 if (method.Name == methodName && method.IsStatic == (target == null) && Fits(method.ReturnType, returnType) && Accepts(method.GetParameters(), javaArgs))
-                {
-                    try
-                    {
-                        return Wrap(method.Invoke(target, javaArgs), returnType);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        throw e.InnerException;
-                    }
-                }
+                    return Wrap(method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, javaArgs, null), returnType);
             }
             throw new Exception("java.lang.NoSuchMethodError: " + javaClass.FullName + "." + methodName);
         }
@@ -148,14 +139,7 @@ namespace UnityEngine
             if (method == null)
                 throw new Exception("java.lang.NoSuchMethodError: " + javaInterface + "." + methodName);
             object[] args = Array.ConvertAll(javaArgs, arg => AndroidJavaObject.Wrap(arg, arg is string || arg is ValueType ? null : typeof(AndroidJavaObject)));
-            try
-            {
-                method.Invoke(this, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
+            method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 }

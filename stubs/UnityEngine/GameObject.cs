@@ -42,14 +42,7 @@ namespace UnityEngine
                 if (method == null)
                     continue;
                 received = true;
-                try
-                {
-                    method.Invoke(component, method.GetParameters().Length == 0 ? null : new object[] { value });
-                }
-                catch (TargetInvocationException e)
-                {
-                    throw e.InnerException;
-                }
+                method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new object[] { value }, null);
             }
             if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
