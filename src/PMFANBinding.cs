@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using AudienceNetwork.Utility;
 
 public class PMFANBinding
@@ -19,7 +20,7 @@ public class PMFANBinding
         _FANShowVideo(placement);
     }
 
-    private static Dictionary<string,RewardedVideoAdStucture> AllRewardedVideoAds = new Dictionary<string, RewardedVideoAdStucture>();
+    private static ConcurrentDictionary<string,RewardedVideoAdStucture> AllRewardedVideoAds = new ConcurrentDictionary<string, RewardedVideoAdStucture>();
     private class RewardedVideoAdStucture
     {
         public RewardedVideoAdStucture(AndroidJavaObject bridgedInterstitialAdParam, bool isVideoCachingParam = false)
@@ -50,7 +51,7 @@ public class PMFANBinding
             {
                 AllRewardedVideoAds[placement].isVideoCaching = false;
             }
-            GameObject.Find("FANProvider").SendMessage("VideoDidFail", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoDidFail", placement);
         }
 
         private void onAdLoaded(AndroidJavaObject ad)
@@ -67,7 +68,7 @@ public class PMFANBinding
             {
                 AllRewardedVideoAds[placement].isVideoCaching = false;
             }
-            GameObject.Find("FANProvider").SendMessage("VideoDidLoad", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoDidLoad", placement);
         }
 
         private void onAdClicked(AndroidJavaObject ad)
@@ -79,7 +80,7 @@ public class PMFANBinding
                 GARRILIA.Utils.BribeRio.Info("FAN onAdClicked placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
             }
             #endif
-            GameObject.Find("FANProvider").SendMessage("VideoDidClick", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoDidClick", placement);
         }
 
         private void onRewardedVideoCompleted()
@@ -97,7 +98,7 @@ public class PMFANBinding
                 AllRewardedVideoAds[placement].isVideoCaching = false;
             }
 
-            GameObject.Find("FANProvider").SendMessage("VideoDidComplete", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoDidComplete", placement);
         }
 
         private void onRewardedVideoClosed()
@@ -115,7 +116,7 @@ public class PMFANBinding
                 AllRewardedVideoAds[placement].isVideoCaching = false;
             }
 
-            GameObject.Find("FANProvider").SendMessage("VideoDidClose", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoDidClose", placement);
         }
 
         private void onLoggingImpression(AndroidJavaObject ad)
@@ -127,7 +128,7 @@ public class PMFANBinding
                 GARRILIA.Utils.BribeRio.Info("FAN onLoggingImpression placement: " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
             }
             #endif
-            GameObject.Find("FANProvider").SendMessage("VideoWillLogImpression", placement);
+            new AndroidJavaClass("com.unity3d.player.UnityPlayer").CallStatic("UnitySendMessage", "FANProvider", "VideoWillLogImpression", placement);
         }
 
         // NEW CALLBACK FOR SERVER TO SERVER REWARD
@@ -191,11 +192,7 @@ public class PMFANBinding
             
             RewardedVideoAdStucture structure = new RewardedVideoAdStucture(javaBridgedRewardedVideoAd,true);
             
-            if (AllRewardedVideoAds.ContainsKey(placement))
-            {
-                AllRewardedVideoAds.Remove(placement);
-            }
-            AllRewardedVideoAds.Add(placement, structure);
+            AllRewardedVideoAds[placement] = structure;
         }));
     }
 

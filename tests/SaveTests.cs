@@ -172,14 +172,19 @@ public class SaveTests
     }
 
     [Fact]
-    public void ACommitWhileSignedOutFails()
+    public void AFailedOpenOrCommitIsReportedAndTheNextSaveStillUploads()
     {
         PlayGamesPlatform.Instance.SignIn("hal");
         Load();
         NativeDataStorage.Save();
         PlayGamesPlatform.Instance.SignOut();
         Host.RunFrames();
-        Assert.Equal(new[] { NativeDataStorage.ErrorType.SaveFailed }, errors);
+        PlayGamesPlatform.Instance.SignIn("hal");
+        NativeDataStorage.Save();
+        MainLoop.RunFrame();
+        PlayGamesPlatform.Instance.SignOut();
+        Host.RunFrames();
+        Assert.Equal(new[] { NativeDataStorage.ErrorType.AuthenticationError, NativeDataStorage.ErrorType.SaveFailed }, errors);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games' saved games (GooglePlayGames.BasicApi.SavedGame). Each player's
-// saves are kept in memory; every callback comes on a later frame, and a call made while no player
-// is signed in answers AuthenticationError.
+// saves are kept in memory; every request is served on a later frame, and one served while no
+// player is signed in answers AuthenticationError.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,47 +74,46 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            string player = PlayGamesPlatform.Instance.GetUserDisplayName();
-            if (player == null)
+            Answer(callback, null, () =>
             {
-                Answer(() => callback(SavedGameRequestStatus.AuthenticationError, null));
-                return;
-            }
-            if (!savesByPlayer.ContainsKey(player))
-                savesByPlayer[player] = new Dictionary<string, SavedGameMetadata>();
-            if (!savesByPlayer[player].ContainsKey(filename))
-                savesByPlayer[player][filename] = new SavedGameMetadata { Filename = filename };
-            SavedGameMetadata save = savesByPlayer[player][filename];
-            Answer(() => callback(SavedGameRequestStatus.Success, save));
+                string player = PlayGamesPlatform.Instance.GetUserDisplayName();
+                if (!savesByPlayer.ContainsKey(player))
+                    savesByPlayer[player] = new Dictionary<string, SavedGameMetadata>();
+                if (!savesByPlayer[player].ContainsKey(filename))
+                    savesByPlayer[player][filename] = new SavedGameMetadata { Filename = filename };
+                return savesByPlayer[player][filename];
+            });
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
-            if (!PlayGamesPlatform.Instance.IsAuthenticated())
-            {
-                Answer(() => completedCallback(SavedGameRequestStatus.AuthenticationError, null));
-                return;
-            }
-            byte[] data = (byte[])((SavedGameMetadata)metadata).Data.Clone();
-            Answer(() => completedCallback(SavedGameRequestStatus.Success, data));
+            Answer(completedCallback, null, () => (byte[])((SavedGameMetadata)metadata).Data.Clone());
         }
 
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            if (!PlayGamesPlatform.Instance.IsAuthenticated())
+            Answer(callback, metadata, () =>
             {
-                Answer(() => callback(SavedGameRequestStatus.AuthenticationError, metadata));
-                return;
-            }
-            SavedGameMetadata save = (SavedGameMetadata)metadata;
-            save.Data = (byte[])updatedBinaryData.Clone();
-            save.LastModifiedTimestamp = DateTime.UtcNow;
-            Answer(() => callback(SavedGameRequestStatus.Success, save));
+                SavedGameMetadata save = (SavedGameMetadata)metadata;
+                save.Data = (byte[])updatedBinaryData.Clone();
+                save.LastModifiedTimestamp = DateTime.UtcNow;
+                return save;
+            });
         }
 
-        private static void Answer(Action callback)
+        /// <summary>
+        /// Serves the request on a later frame, or answers AuthenticationError with the given
+        /// result when no player is signed in by then.
+        /// </summary>
+        private static void Answer<T>(Action<SavedGameRequestStatus, T> callback, T failed, Func<T> serve)
         {
-            MainLoop.Post(callback);
+            MainLoop.Post(() =>
+            {
+                if (PlayGamesPlatform.Instance.IsAuthenticated())
+                    callback(SavedGameRequestStatus.Success, serve());
+                else
+                    callback(SavedGameRequestStatus.AuthenticationError, failed);
+            });
         }
     }
 }

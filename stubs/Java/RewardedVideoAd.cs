@@ -1,6 +1,6 @@
 // Stand-in for the Java side of Audience Network's rewarded video. It plays nothing: a load
 // succeeds for any placement id but an empty one, and a show plays the ad through at once. The
-// listener hears of each on a later frame.
+// listener hears of each on a later frame, on a Java thread of the SDK's own.
 using UnityEngine;
 
 namespace com.facebook.ads
@@ -38,7 +38,7 @@ namespace com.facebook.ads
 
         public void loadAd()
         {
-            MainLoop.Post(() =>
+            MainLoop.Post(() => MainLoop.RunOnJavaThread(() =>
             {
                 if (string.IsNullOrEmpty(placementId))
                 {
@@ -47,7 +47,7 @@ namespace com.facebook.ads
                 }
                 loaded = true;
                 listener.Invoke("onAdLoaded", this);
-            });
+            }));
         }
 
         public bool isAdLoaded()
@@ -60,12 +60,12 @@ namespace com.facebook.ads
             if (!loaded)
                 return false;
             loaded = false;
-            MainLoop.Post(() =>
+            MainLoop.Post(() => MainLoop.RunOnJavaThread(() =>
             {
                 listener.Invoke("onLoggingImpression", this);
                 listener.Invoke("onRewardedVideoCompleted");
                 listener.Invoke("onRewardedVideoClosed");
-            });
+            }));
             return true;
         }
     }

@@ -27,6 +27,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
+            MainLoop.CheckGameThread("Find");
             return scene.Find(gameObject => gameObject.name == name);
         }
 

@@ -3,12 +3,16 @@
 // example, the tests) plays the engine and runs each frame with RunFrame.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine
 {
     public static class MainLoop
     {
         private static List<Action> queued = new List<Action>();
+
+        [ThreadStatic]
+        private static bool onJavaThread;
 
         public static void Post(Action callback)
         {
@@ -36,6 +40,38 @@ namespace UnityEngine
                 }
             }
             return queued.Count > 0;
+        }
+    
+        /// <summary>
+        /// Runs the callback on a Java thread of its own, as an SDK calls its listener, and waits
+        /// for it. An exception is logged.
+        /// </summary>
+        public static void RunOnJavaThread(Action callback)
+        {
+            Thread thread = new Thread(() =>
+            {
+                onJavaThread = true;
+                try
+                {
+                    callback();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
+            });
+            thread.Start();
+            thread.Join();
+        }
+
+        /// <summary>
+        /// Throws, as Unity does, when an engine call that only the game's thread may make comes
+        /// from a Java thread.
+        /// </summary>
+        public static void CheckGameThread(string call)
+        {
+            if (onJavaThread)
+                throw new Exception(call + " can only be called from the main thread.");
         }
     }
 }

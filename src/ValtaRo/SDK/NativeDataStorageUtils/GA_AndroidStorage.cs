@@ -117,7 +117,7 @@ else if (AndroidNativeDataStorageData.OnlineDictionary.Count == 0)
                 NativeDataStorage.SetState(NativeDataStorage.SystemState.OfflineMode);
                 NativeDataStorage.ReportError(NativeDataStorage.ErrorType.InternalError);
                 AndroidNativeDataStorageData.OverrideOnlineDictionary(AndroidNativeDataStorageData.OfflineDictionary.ToDictionary(entry => entry.Key, entry => entry.Value));
-                
+                return;
             }
         }
         LoadComplete();
@@ -218,6 +218,7 @@ public static class AndroidNativeDataStorageSaver
         }
         else
         {
+            isCloudSaveWorking = false;
             NativeDataStorage.SetState(NativeDataStorage.SystemState.OfflineMode);
             NativeDataStorage.ReportError(AndroidNativeDataStorage.GetErrorType(status));
         }
