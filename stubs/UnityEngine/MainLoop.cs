@@ -29,19 +29,10 @@ namespace UnityEngine
             List<Action> frame = queued;
             queued = new List<Action>();
             foreach (Action callback in frame)
-            {
-                try
-                {
-                    callback();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                }
-            }
+                Run(callback);
             return queued.Count > 0;
         }
-    
+
         /// <summary>
         /// Runs the callback on a Java thread of its own, as an SDK calls its listener, and waits
         /// for it. An exception is logged.
@@ -51,14 +42,7 @@ namespace UnityEngine
             Thread thread = new Thread(() =>
             {
                 onJavaThread = true;
-                try
-                {
-                    callback();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                }
+                Run(callback);
             });
             thread.Start();
             thread.Join();
@@ -72,6 +56,18 @@ namespace UnityEngine
         {
             if (onJavaThread)
                 throw new Exception(call + " can only be called from the main thread.");
+        }
+
+        private static void Run(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
         }
     }
 }
