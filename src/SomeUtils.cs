@@ -1,6 +1,3 @@
-using System;
-using UnityEngine;
-using System.Xml.Serialization;
 public static class SomeUtils
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ValtaRo.SDK;
-using ValtaRo.SDK.NativeDataStorageUtils;
 using GooglePlayGames.BasicApi.SavedGame;
 using MiniJSON;
 using UnityEngine;
