@@ -45,7 +45,7 @@ public class SaveTests
 
     static void OnDevice(string account, string coins, long savedAt)
     {
-        PlayerPrefs.SetString(AndroidNativeDataStorage.accunntNameKey, account);
+        PlayerPrefs.SetString(AndroidNativeDataStorage.AccountNameKey, account);
         PlayerPrefs.SetString(AndroidNativeDataStorage.SaveNameKey, Json.Serialize(new Dictionary<string, object> { { "coins", coins }, { AndroidNativeDataStorage.LastTimeSaveKey, savedAt } }));
     }
 
@@ -136,7 +136,7 @@ public class SaveTests
         InCloud("eve", "3", Earlier);
         Load();
         Assert.Equal("3", NativeDataStorage.GetValue("coins"));
-        Assert.Equal("eve", PlayerPrefs.GetString(AndroidNativeDataStorage.accunntNameKey));
+        Assert.Equal("eve", PlayerPrefs.GetString(AndroidNativeDataStorage.AccountNameKey));
     }
 
     [Fact]

@@ -16,7 +16,7 @@ namespace ValtaRo.SDK.NativeDataStorageUtils
         /// </summary>
         public const string SaveNameKey = "NativeDataStorage";
         public const string LastTimeSaveKey = "LastTimeSave";
-        public const string accunntNameKey = "AccountName";
+        public const string AccountNameKey = "AccountName";
 
         public static DateTime LastTimeSave = DateTime.MinValue;
         public static string AccountName = string.Empty;
@@ -33,7 +33,7 @@ namespace ValtaRo.SDK.NativeDataStorageUtils
         /// </summary>
         internal static void Load()
         {
-            AccountName = PlayerPrefs.GetString(accunntNameKey);
+            AccountName = PlayerPrefs.GetString(AccountNameKey);
             AndroidNativeDataStorageLoader.PrefsLoad();
             if (PluginManager.isAmazonBuild() || !PluginManager.GameCenterIsSignedIn())
             {
@@ -102,7 +102,7 @@ namespace ValtaRo.SDK.NativeDataStorageUtils
         public static void GetAccountName()
         {
             AccountName = PluginManager.GetGameCenterPlayerName();
-            PlayerPrefs.SetString(accunntNameKey, AccountName);
+            PlayerPrefs.SetString(AccountNameKey, AccountName);
         }
     }
 }

@@ -74,7 +74,7 @@ else if (AndroidNativeDataStorageData.OnlineDictionary.Count == 0)
         else if (AndroidNativeDataStorage.AccountName != PluginManager.GetGameCenterPlayerName())
         {
             AndroidNativeDataStorage.GetAccountName();
-            PlayerPrefs.SetString(AndroidNativeDataStorage.accunntNameKey, AndroidNativeDataStorage.AccountName);
+            PlayerPrefs.SetString(AndroidNativeDataStorage.AccountNameKey, AndroidNativeDataStorage.AccountName);
             AndroidNativeDataStorageData.OverrideOfflineDictionary(
                 AndroidNativeDataStorageData.OnlineDictionary
                     .ToDictionary(entry => entry.Key, entry => entry.Value));
