@@ -22,13 +22,13 @@ public class PMFANBinding
     private static ConcurrentDictionary<string,RewardedVideoAdStucture> AllRewardedVideoAds = new ConcurrentDictionary<string, RewardedVideoAdStucture>();
     private class RewardedVideoAdStucture
     {
-        public RewardedVideoAdStucture(AndroidJavaObject bridgedInterstitialAdParam, bool isVideoCachingParam = false)
+        public RewardedVideoAdStucture(AndroidJavaObject bridgedRewardedVideoAdParam, bool isVideoCachingParam = false)
         {
-            this.bridgedInterstitialAd = bridgedInterstitialAdParam;
+            this.bridgedRewardedVideoAd = bridgedRewardedVideoAdParam;
             this.isVideoCaching = isVideoCachingParam;
             this.isLoaded = false;
         }
-        public AndroidJavaObject bridgedInterstitialAd;
+        public AndroidJavaObject bridgedRewardedVideoAd;
         public bool isLoaded;
         public bool isVideoCaching;
     }
@@ -185,8 +185,8 @@ public class PMFANBinding
             
         unityActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
             AndroidJavaObject javaBridgedRewardedVideoAd = new AndroidJavaObject("com.facebook.ads.RewardedVideoAd", new object[] { unityActivity, placement });
-            RewardedVideoAdBridgeListenerProxy bridgedRewardedVideoAd = new RewardedVideoAdBridgeListenerProxy(placement, javaBridgedRewardedVideoAd);
-            javaBridgedRewardedVideoAd.Call("setAdListener", new object[] { bridgedRewardedVideoAd });
+            RewardedVideoAdBridgeListenerProxy listenerProxy = new RewardedVideoAdBridgeListenerProxy(placement, javaBridgedRewardedVideoAd);
+            javaBridgedRewardedVideoAd.Call("setAdListener", new object[] { listenerProxy });
             javaBridgedRewardedVideoAd.Call("loadAd");
             
             RewardedVideoAdStucture structure = new RewardedVideoAdStucture(javaBridgedRewardedVideoAd,true);
@@ -197,9 +197,9 @@ public class PMFANBinding
 
     static bool _FANIsVideoReady(string placement)
     {
-        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].isVideoCaching == false && AllRewardedVideoAds[placement].bridgedInterstitialAd != null)
+        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].isVideoCaching == false && AllRewardedVideoAds[placement].bridgedRewardedVideoAd != null)
         {
-            return AllRewardedVideoAds[placement].bridgedInterstitialAd.Call<bool>("isAdLoaded");
+            return AllRewardedVideoAds[placement].bridgedRewardedVideoAd.Call<bool>("isAdLoaded");
         }
 
         return false;
@@ -213,7 +213,7 @@ public class PMFANBinding
             GARRILIA.Utils.BribeRio.Info("FAN Binding show " + placement , GARRILIA.Utils.Enums.PMLogLevel.LOW);
         }
         #endif
-        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].bridgedInterstitialAd != null)
+        if (AllRewardedVideoAds.ContainsKey(placement) && AllRewardedVideoAds[placement] != null && AllRewardedVideoAds[placement].bridgedRewardedVideoAd != null)
         {
             AdUtility.prepare();
 
@@ -221,7 +221,7 @@ public class PMFANBinding
             AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
 
             unityActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
-                AllRewardedVideoAds[placement].bridgedInterstitialAd.Call<bool>("show");
+                AllRewardedVideoAds[placement].bridgedRewardedVideoAd.Call<bool>("show");
             }));
         }
 
