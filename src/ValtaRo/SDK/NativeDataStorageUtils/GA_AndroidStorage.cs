@@ -85,10 +85,10 @@ else if (AndroidNativeDataStorageData.OnlineDictionary.Count == 0)
             {
                 // The cloud's save time is stored as ticks, as PrefsLoad reads the device's. A
                 // missing key or a non-long value throws into the catch below.
-                DateTime x = new DateTime((long) AndroidNativeDataStorageData.OnlineDictionary[AndroidNativeDataStorage.LastTimeSaveKey]);
-                GARRILIA.Utils.BBLogger.Info("Cloud "+x + " Device "+ AndroidNativeDataStorageData.lastSave);
+                DateTime cloudSaveTime = new DateTime((long) AndroidNativeDataStorageData.OnlineDictionary[AndroidNativeDataStorage.LastTimeSaveKey]);
+                GARRILIA.Utils.BBLogger.Info("Cloud "+cloudSaveTime + " Device "+ AndroidNativeDataStorageData.lastSave);
                 // Ties go to the device copy.
-                if (AndroidNativeDataStorageData.lastSave.CompareTo(x) >= 0)
+                if (AndroidNativeDataStorageData.lastSave.CompareTo(cloudSaveTime) >= 0)
                 {
                     AndroidNativeDataStorageData.OverrideOnlineDictionary(
                         AndroidNativeDataStorageData.OfflineDictionary
@@ -131,12 +131,12 @@ else if (AndroidNativeDataStorageData.OnlineDictionary.Count == 0)
         LoadComplete();
     }
 
-    internal static void HandleLoadCloud(byte[] t)
+    internal static void HandleLoadCloud(byte[] data)
     {
         try
         {
             // If parsing throws, the cloud dictionary keeps its previous contents.
-            AndroidNativeDataStorageData.OverrideOnlineDictionary(Json.Deserialize(SomeUtils.GetString(t)) as Dictionary<string, object>);
+            AndroidNativeDataStorageData.OverrideOnlineDictionary(Json.Deserialize(SomeUtils.GetString(data)) as Dictionary<string, object>);
         }
         catch (Exception e)
         {
