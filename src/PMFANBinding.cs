@@ -189,9 +189,7 @@ public class PMFANBinding
             javaBridgedRewardedVideoAd.Call("setAdListener", new object[] { listenerProxy });
             javaBridgedRewardedVideoAd.Call("loadAd");
             
-            RewardedVideoAdStucture structure = new RewardedVideoAdStucture(javaBridgedRewardedVideoAd,true);
-            
-            AllRewardedVideoAds[placement] = structure;
+            AllRewardedVideoAds[placement] = new RewardedVideoAdStucture(javaBridgedRewardedVideoAd,true);
         }));
     }
 

@@ -2,10 +2,6 @@ namespace EvnoRa
 {
     public class Enums
     {
-        public Enums()
-        {
-        }
-
         /// <summary>
         /// Nested type, so callers write Enums.AdType.
         /// </summary>
